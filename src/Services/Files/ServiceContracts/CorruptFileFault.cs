@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace Autodesk.Social.Services.Files.ServiceContracts
+{
+    /// <summary>
+    /// Fault returned when a file is corrupt
+    /// </summary>
+    [DataContract(Namespace = "http://autodesk.com/files/2009/01")]
+    public class CorruptFileFault
+    {}
+}
