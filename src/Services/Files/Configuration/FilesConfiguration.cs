@@ -1,5 +1,4 @@
 using System.Configuration;
-using Autodesk.Social.Core.Configuration;
 
 namespace Autodesk.Social.Services.Files.Configuration
 {

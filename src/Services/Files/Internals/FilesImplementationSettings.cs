@@ -1,5 +1,4 @@
 using System.Configuration;
-using Autodesk.Social.Core.Configuration;
 using Autodesk.Social.Services.Files.Configuration;
 
 namespace Autodesk.Social.Services.Files.Internals

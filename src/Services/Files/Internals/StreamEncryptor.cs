@@ -1,7 +1,6 @@
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using Autodesk.Social.Core.Configuration;
 
 namespace Autodesk.Social.Services.Files.Internals
 {

@@ -14,13 +14,13 @@ namespace Autodesk.Social.Services.Files.ServiceContracts.Client.Internals {
     public interface IFileDownloadService {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFile", ReplyAction="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileNotYetAvailableFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileFileNotYetAvaila" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileNotYetAvailableFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileFileNotYetAvaila" +
             "bleFaultFault", Name="FileNotYetAvailableFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileNotFoundFaultFa" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileNotFoundFaultFa" +
             "ult", Name="NotFoundFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileFileFaultFault" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileDownloadService/DownloadFileFileFaultFault" +
             "", Name="FileFault")]
-        Autodesk.Social.Services.Files.ServiceContracts.FileDownloadMessageStream DownloadFile(Autodesk.Social.Services.Files.ServiceContracts.FileDownloadMessage request);
+        Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileDownloadMessageStream DownloadFile(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileDownloadMessage request);
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
@@ -29,33 +29,33 @@ namespace Autodesk.Social.Services.Files.ServiceContracts.Client.Internals {
     public interface IFileUploadService {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadStart", ReplyAction="http://autodesk.com/files/2009/01/IFileUploadService/UploadStartResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadStartFileFaultFault" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadStartFileFaultFault" +
             "", Name="FileFault")]
         string UploadStart(string applicationId, string scopingId, long contentLength, System.Collections.Generic.Dictionary<string, object> attributes, string finishedCallbackUrl);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadChunk", ReplyAction="http://autodesk.com/files/2009/01/IFileUploadService/UploadChunkResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadChunkFileFaultFault" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadChunkFileFaultFault" +
             "", Name="FileFault")]
-        Autodesk.Social.Services.Files.ServiceContracts.UploadChunkResponse UploadChunk(Autodesk.Social.Services.Files.ServiceContracts.FileUploadMessage request);
+        Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.UploadChunkResponse UploadChunk(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileUploadMessage request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinish", ReplyAction="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinishResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinishFileFaultFault" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinishFileFaultFault" +
             "", Name="FileFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.CorruptFileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinishCorruptFileFaul" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.CorruptFileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/UploadFinishCorruptFileFaul" +
             "tFault", Name="CorruptFileFault")]
         void UploadFinish(string uploadId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUpload", ReplyAction="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileTooLargeFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadFileTooLar" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileTooLargeFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadFileTooLar" +
             "geFaultFault", Name="FileTooLargeFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadFileFaultFaul" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadFileFaultFaul" +
             "t", Name="FileFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.CorruptFileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadCorruptFile" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.CorruptFileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/SynchronousUploadCorruptFile" +
             "FaultFault", Name="CorruptFileFault")]
-        Autodesk.Social.Services.Files.ServiceContracts.SynchronousFileUploadResponseMessage SynchronousUpload(Autodesk.Social.Services.Files.ServiceContracts.SynchronousFileUploadMessage request);
+        Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.SynchronousFileUploadResponseMessage SynchronousUpload(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.SynchronousFileUploadMessage request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFileUploadService/AbortUpload", ReplyAction="http://autodesk.com/files/2009/01/IFileUploadService/AbortUploadResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/AbortUploadFileFaultFaul" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFileUploadService/AbortUploadFileFaultFaul" +
             "t", Name="FileFault")]
         void AbortUpload(string uploadId);
     }
@@ -65,29 +65,29 @@ namespace Autodesk.Social.Services.Files.ServiceContracts.Client.Internals {
     public interface IFilesService {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFilesService/GetFileById", ReplyAction="http://autodesk.com/files/2009/01/IFilesService/GetFileByIdResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFileByIdFileFaultFault" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFileByIdFileFaultFault" +
             "", Name="FileFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFileByIdNotFoundFaultFa" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFileByIdNotFoundFaultFa" +
             "ult", Name="NotFoundFault")]
-        Autodesk.Social.Services.Files.ServiceContracts.FileElement GetFileById(string id);
+        Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileElement GetFileById(string id);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFilesService/DeleteFile", ReplyAction="http://autodesk.com/files/2009/01/IFilesService/DeleteFileResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/DeleteFileFileFaultFau" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/DeleteFileFileFaultFau" +
             "lt", Name="FileFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/DeleteFileNotFoundFaultF" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/DeleteFileNotFoundFaultF" +
             "ault", Name="NotFoundFault")]
         void DeleteFile(string fileId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributes", ReplyAction="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributesResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributesNotF" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.NotFoundFault), Action="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributesNotF" +
             "oundFaultFault", Name="NotFoundFault")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributesFileFaultF" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/UpdateFileAttributesFileFaultF" +
             "ault", Name="FileFault")]
         void UpdateFileAttributes(string fileId, System.Collections.Generic.Dictionary<string, object> newAttributeValues);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://autodesk.com/files/2009/01/IFilesService/GetFilesThatMatchAttributes", ReplyAction="http://autodesk.com/files/2009/01/IFilesService/GetFilesThatMatchAttributesResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFilesThatMatchAttributes" +
+        [System.ServiceModel.FaultContractAttribute(typeof(Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileFault), Action="http://autodesk.com/files/2009/01/IFilesService/GetFilesThatMatchAttributes" +
             "FileFaultFault", Name="FileFault")]
-        Autodesk.Social.Services.Files.ServiceContracts.FileElement[] GetFilesThatMatchAttributes(string applicationId, string scopingId, System.Collections.Generic.Dictionary<string, object> attributeValuesToMatch);
+        Autodesk.Social.Services.Files.ServiceContracts.Client.Internals.FileElement[] GetFilesThatMatchAttributes(string applicationId, string scopingId, System.Collections.Generic.Dictionary<string, object> attributeValuesToMatch);
     }
 }
