@@ -11,7 +11,7 @@ namespace Autodesk.Social.Services.Files.Repository
 	/// </summary>
 	internal class FileRepository : RepositoryBase, IFileRepository
 	{
-		protected FileRepository(
+		public FileRepository(
 			IDocumentDatabaseFactory databaseFactory,
 			IDatabaseSettings settings,
 			IQueryFactory queryFactory ) : base( databaseFactory, settings, queryFactory )
