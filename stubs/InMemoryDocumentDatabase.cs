@@ -206,9 +206,17 @@ namespace Stubs.DocumentDatabase
         /// </summary>
         internal static object ToPlainValue(object value)
         {
-            var token = value as JToken ?? (value == null ? JValue.CreateNull() : JToken.FromObject(value));
-            var plain = token as JValue;
-            return plain != null ? plain.Value : token;
+            var token = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+            switch (token.Type)
+            {
+                case JTokenType.Integer:
+                    return (long)token;
+                case JTokenType.Float:
+                    return (double)token;
+                default:
+                    var plain = token as JValue;
+                    return plain != null ? plain.Value : token;
+            }
         }
     }
 
