@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using System.Threading;
 using Autodesk.Social.Core;
@@ -51,6 +53,41 @@ namespace Tests
             Assert.IsType<ArgumentFormatter>(CastleClassFactory.Instance.Resolve<IArgumentFormatter>());
             Assert.NotNull(CastleClassFactory.Instance.Resolve<IThrower>("plainThrower"));
             Assert.Throws<InversionOfControlException>(() => CastleClassFactory.Instance.Resolve<IArgumentFormatter>("plainThrower"));
+        }
+
+        [Fact]
+        public void ContainerIsKeptOnlyOnceEveryFileHasLoaded()
+        {
+            var broken = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Broken.config");
+            File.WriteAllText(broken, "<configuration><components>");
+            CastleClassFactory.Instance.AddConfigFile(broken);
+            try
+            {
+                Assert.Throws<InversionOfControlException>(() => CastleClassFactory.Instance.Resolve<IArgumentFormatter>());
+                Assert.Throws<InversionOfControlException>(() => CastleClassFactory.Instance.Resolve<IArgumentFormatter>());
+            }
+            finally
+            {
+                CastleClassFactory.Instance.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void ConcurrentFirstResolvesShareOneContainer()
+        {
+            CastleClassFactory.Instance.Shutdown();
+            CastleClassFactory.Instance.AddConfigFile("CoreCastle.config");
+            var start = new Barrier(4);
+            var resolved = new IArgumentFormatter[4];
+            var threads = Enumerable.Range(0, 4).Select(i => new Thread(() =>
+                {
+                    start.SignalAndWait();
+                    resolved[i] = CastleClassFactory.Instance.Resolve<IArgumentFormatter>();
+                })).ToList();
+            threads.ForEach(t => t.Start());
+            threads.ForEach(t => t.Join());
+
+            Assert.Single(resolved.Distinct());
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Autodesk.Social.Core.InversionOfControl
         /// Built lazily from _configFiles. It is set back to null whenever a new file is added, so
         /// the next resolve rebuilds it with every file.
         /// </summary>
-        private IWindsorContainer _container;
+        private volatile IWindsorContainer _container;
 
         /// <summary>
         /// Adds a configuration file to the IoC system.
@@ -121,19 +121,18 @@ namespace Autodesk.Social.Core.InversionOfControl
         /// </summary>
         public override void Shutdown()
         {
-            // Does nothing if no container was ever built, so registered file paths are kept in
-            // that case.
             if(_container != null)
             {
                 // Disposing releases the components the container owns. The next resolve builds a
                 // new container from an empty file list.
                 _container.Dispose();
                 _container = null;
+            }
 
-                lock(_configFiles)
-                {
-                    _configFiles.Clear();
-                }
+            // Registered file paths are cleared even if no container was ever built.
+            lock(_configFiles)
+            {
+                _configFiles.Clear();
             }
         }
 
@@ -162,6 +161,12 @@ namespace Autodesk.Social.Core.InversionOfControl
                     {
                         try
                         {
+                            // Another thread may have built it while this one waited for the lock.
+                            if (_container != null)
+                            {
+                                return _container;
+                            }
+
                             var interpreters = new List<IConfigurationInterpreter>();
 
                             foreach (var configFile in _configFiles)
@@ -171,8 +176,10 @@ namespace Autodesk.Social.Core.InversionOfControl
                             }
 
                             var wrapper = new WindsorContainerWrapper();
-                            _container = wrapper;
                             wrapper.AddInterpreters(interpreters);
+                            // Cached only once every file has loaded, so a failed build is tried
+                            // again by the next resolve and no thread sees a half-built container.
+                            _container = wrapper;
                         }
                         catch(Exception ex)
                         {

@@ -63,8 +63,7 @@ namespace Autodesk.Social.Core.Implementation.Logging
             {
                 int nbElemsInCollection;
                 // Enumerating a lazy sequence here runs it. For enumerables that are neither
-                // arrays nor ICollection, count stays at 3, so no "..." is added however long the
-                // sequence is.
+                // arrays nor ICollection, count stays at 3.
                 outputData.OutputType = _GetEnumerableArgType(argType, argument, out nbElemsInCollection);
                 outputData.OutputValue = _GetEnumerableArgumentValues(collection, nbElemsInCollection);
             }
@@ -133,23 +132,27 @@ namespace Autodesk.Social.Core.Implementation.Logging
             var valuesOutput = new StringBuilder();
             valuesOutput.Append("{ ");
             int i = 0;
+            bool truncated = false;
             foreach (object item in enumerable)
             {
                 if (i == maxElementsToLog)
+                {
+                    truncated = true;
                     break;
-                valuesOutput.Append(_GetValue(item));
-                // The separator is written only before a following element, which relies on
-                // nbElemsInCollection matching the real count.
-                if (i < (nbElemsInCollection - 1))
+                }
+                // The separator is written only before a following element, so it does not rely
+                // on nbElemsInCollection matching the real count.
+                if (i > 0)
                 {
                     valuesOutput.Append(", ");
                 }
+                valuesOutput.Append(_GetValue(item));
                 i++;
             }
-            // "..." is added only when the known count exceeds the limit.
-            if (nbElemsInCollection > maxElementsToLog)
+            // "..." is added when an element beyond the limit was left out.
+            if (truncated)
             {
-                valuesOutput.Append("...");
+                valuesOutput.Append(", ...");
             }
             valuesOutput.Append(" }");
             return valuesOutput.ToString();
