@@ -12,6 +12,7 @@ using Autodesk.Social.Core.InversionOfControl;
 using Autodesk.Social.Files.Services;
 using Autodesk.Social.Services.Files;
 using Autodesk.Social.Services.Files.Configuration;
+using Autodesk.Social.Services.Files.Internals;
 using Autodesk.Social.Services.Files.ServiceContracts;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -68,12 +69,17 @@ namespace Tests
                 SendChunks(id, new byte[4], 4);
                 _service.UploadFinish(id);
 
-                var body = listener.NextBody();
+                var body = listener.NextBody(new string('x', 3000));
                 Assert.Equal((int)UploadFinishResult.Success, (int)body["Result"]);
                 Assert.Equal(id, (string)body["UploadId"]);
                 Assert.Equal(4, (long)body["Size"]);
                 Assert.Equal(_applicationId, (string)body["ApplicationId"]);
                 Assert.Contains(body["Attributes"], a => (string)a["Key"] == "name" && (string)a["Value"] == "b");
+
+                // A long reply is read whole: the save ends as a success and can no longer be aborted.
+                Thread.Sleep(500);
+                Assert.False(_service.GetFileById(id).IsUploading);
+                Assert.False(CastleClassFactory.Instance.Resolve<IFileStorage<SaveFileCallbackContext>>().AbortSave(id));
             }
         }
 
@@ -166,14 +172,20 @@ namespace Tests
         }
 
         [Fact]
-        public void CompletedUploadDeletesAbandonedUploads()
+        public void CompletedUploadDeletesAbandonedUploadsAtTheCheckFrequency()
         {
             using (var listener = new CallbackListener())
             {
                 var recent = _service.UploadStart(_applicationId, "", 10, new Dictionary<string, object>(), null);
                 SendChunks(recent, new byte[5], 5);
+                Upload(new byte[3], new Dictionary<string, object>());
                 var abandoned = _service.UploadStart(_applicationId, "", 10, new Dictionary<string, object>(), listener.Url);
 
+                // Completions more often than the frequency do not put the next check off.
+                var belowFrequency = TimeSpan.FromSeconds(Config.S3Storage.AbandonedUploadCheckFrequencySeconds * 0.6);
+                Thread.Sleep(belowFrequency);
+                Upload(new byte[3], new Dictionary<string, object>());
+                Thread.Sleep(belowFrequency);
                 Upload(new byte[3], new Dictionary<string, object>());
 
                 var body = listener.NextBody();
@@ -264,7 +276,7 @@ namespace Tests
 
             public string Url { get; private set; }
 
-            public JObject NextBody()
+            public JObject NextBody(string padding = "")
             {
                 var received = _listener.GetContextAsync();
                 Assert.True(received.Wait(10000), "no callback");
@@ -272,7 +284,7 @@ namespace Tests
                 Assert.Equal("POST", context.Request.HttpMethod);
                 Assert.Equal("application/json", context.Request.ContentType);
                 var body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                var reply = Encoding.UTF8.GetBytes("{\"success\": true}");
+                var reply = Encoding.UTF8.GetBytes("{\"success\": true, \"padding\": \"" + padding + "\"}");
                 context.Response.OutputStream.Write(reply, 0, reply.Length);
                 context.Response.Close();
                 return JObject.Parse(body);

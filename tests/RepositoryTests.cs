@@ -43,6 +43,22 @@ namespace Tests
         }
 
         [Fact]
+        public void RestoredFileKeepsItsTypeAndAttributes()
+        {
+            var repository = CastleClassFactory.Instance.Resolve<IFileRepository>();
+            var file = new File { ApplicationId = "restore", Attributes = { { "colour", "red" } } };
+            repository.CreateFile(file);
+            var deleted = repository.GetFileById(file.Id);
+            Assert.True(repository.DeleteFile(deleted));
+
+            repository.RestoreFile(deleted);
+
+            var red = new Dictionary<string, object> { { "colour", "red" } };
+            Assert.Equal(file.Id, repository.GetFilesByAttributes("restore", null, red, null).Single().Id);
+            Assert.Contains(repository.FilesByUploadStatus(deleted.UploadStatus), f => f.Id == file.Id);
+        }
+
+        [Fact]
         public void PagingSortsThenSkipsThenTakes()
         {
             var database = Database("paging");

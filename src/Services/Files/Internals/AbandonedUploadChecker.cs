@@ -49,6 +49,8 @@ namespace Autodesk.Social.Services.Files.Internals
 
                 Logger.Info("Running check for abandoned versions");
 
+                // Set only when a check runs, so calls in between do not put the next check off.
+                _lastAbandonmentCheck = DateTime.Now;
                 _DeleteAbandonedVersions(fileRepository, fileStorage);
             }
             catch (Exception ex)
@@ -57,7 +59,6 @@ namespace Autodesk.Social.Services.Files.Internals
             }
             finally
             {
-                _lastAbandonmentCheck = DateTime.Now;
                 _abandonmentCheckLock.ReleaseMutex();
             }
         }

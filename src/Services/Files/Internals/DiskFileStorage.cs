@@ -153,6 +153,18 @@ namespace Autodesk.Social.Services.Files.Internals
             {
                 workItem.CallbackInfo.ErrorCallback(workItem.CallbackInfo.CallbackContext, ex);
             }
+            finally
+            {
+                // Once the save has ended it can no longer be aborted. An event that AbortSave has
+                // already taken is left to it, since it may still be setting it.
+                lock (_saveAbortEvents)
+                {
+                    if (_saveAbortEvents.Remove(workItem.FileNameToSaveAs))
+                    {
+                        workItem.AbortUploadEvent.Close();
+                    }
+                }
+            }
         }
 
         private static String ShowTimeSpanProperties(TimeSpan interval)

@@ -86,9 +86,8 @@ namespace Autodesk.Social.Services.Files.Internals
         {
             using (var stream = response.GetResponseStream())
             {
-                var buffer = new byte[1024];
-                var read = stream.Read(buffer, 0, buffer.Length);
-                var responseString = UTF8Encoding.UTF8.GetString(buffer, 0, read);
+                // The whole body, however many reads it takes.
+                var responseString = new StreamReader(stream, UTF8Encoding.UTF8).ReadToEnd();
 
                 var dict = JsonConvert.DeserializeObject<Dictionary<string, object>>(responseString);
                 if (dict.TryGetValue("success", out object success) && success is bool)

@@ -39,13 +39,13 @@ namespace Autodesk.Social.Services.Files.Repository
 
 
 		/// <summary>
-		/// Re-creates the document under its existing Id. The type field and custom attributes are
-		/// not written here.
+		/// Re-creates the document under its existing Id, with its type field and custom attributes.
 		/// </summary>
 		public void RestoreFile(File file) {
+			var fields = new Dictionary< string, object >( file.Attributes ) { [ TypeFieldName ] = typeof(File).ToString() };
 			GetDatabase().CreateDocumentWithId(
 				file.Id /* No due diligence needed. The caller is responsible */,
-                file, null
+                file, fields
 			);
         }
 
