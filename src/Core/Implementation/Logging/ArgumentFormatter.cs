@@ -132,12 +132,12 @@ namespace Autodesk.Social.Core.Implementation.Logging
             var valuesOutput = new StringBuilder();
             valuesOutput.Append("{ ");
             int i = 0;
-            bool truncated = false;
             foreach (object item in enumerable)
             {
                 if (i == maxElementsToLog)
                 {
-                    truncated = true;
+                    // "..." is added when an element beyond the limit is left out.
+                    valuesOutput.Append(", ...");
                     break;
                 }
                 // The separator is written only before a following element, so it does not rely
@@ -148,11 +148,6 @@ namespace Autodesk.Social.Core.Implementation.Logging
                 }
                 valuesOutput.Append(_GetValue(item));
                 i++;
-            }
-            // "..." is added when an element beyond the limit was left out.
-            if (truncated)
-            {
-                valuesOutput.Append(", ...");
             }
             valuesOutput.Append(" }");
             return valuesOutput.ToString();
