@@ -192,14 +192,14 @@ namespace Autodesk.Social.Services.Files.Internals
             long minTicks = Int64.MaxValue;
             long maxTicks = Int64.MinValue;
 
-            long maxTicksBytes = Int64.MinValue ;
+            long ticksForMaxBytes = Int64.MinValue ;
 
-            long minBytes = Int64.MaxValue;
+            long ticksForMinBytes = Int64.MaxValue;
 
             long maxBytes = 0;
 
             long cumulativeBytes = 0;
-            long minValue = 2*1024*1024;
+            long minBytes = 2*1024*1024;
             long bytesSavedForMinTicks = 0,
                  bytesSavedForMaxTicks = 0,
                  loopCount = 0;
@@ -254,16 +254,16 @@ namespace Autodesk.Social.Services.Files.Internals
                                     maxTicks = ticksTaken;
                                     bytesSavedForMaxTicks = bytesRead;
                                 }
-                                if(bytesRead < minValue)
+                                if(bytesRead < minBytes)
                                 {
-                                    minValue = bytesRead;
-                                    minBytes = ticksTaken;
+                                    minBytes = bytesRead;
+                                    ticksForMinBytes = ticksTaken;
                                 }
 
                                 if (bytesRead > maxBytes )
                                 {
-                                    maxBytes = (int) (bytesRead );
-                                    maxTicksBytes = ticksTaken;
+                                    maxBytes = bytesRead;
+                                    ticksForMaxBytes = ticksTaken;
 
                                 }
                             }
@@ -290,8 +290,8 @@ namespace Autodesk.Social.Services.Files.Internals
             Logger.InfoFormat(
                 "Returning from DiskFileStorage._SaveFile. totalBytesRead = {0}, loopCount = {1}, Avg per read = {2}, Min bytes read = {3}, Max bytes read = {4}, " +
                 "Time spent for min bytes read = {5}, Time spent for max bytes read = {6}, Min loop time = {7}, Max loop time = {8}, Bytes read for fastest loop = {9}, Bytes read for slowest loop = {10}",
-                cumulativeBytes, loopCount, (cumulativeBytes / loopCount).ToString(),minValue.ToString(), maxBytes .ToString(),
-                minBytes.ToString(), maxTicksBytes.ToString(), minTicks.ToString(), maxTicks.ToString(), bytesSavedForMinTicks.ToString(), bytesSavedForMaxTicks.ToString());
+                cumulativeBytes, loopCount, (cumulativeBytes / loopCount).ToString(),minBytes.ToString(), maxBytes .ToString(),
+                ticksForMinBytes.ToString(), ticksForMaxBytes.ToString(), minTicks.ToString(), maxTicks.ToString(), bytesSavedForMinTicks.ToString(), bytesSavedForMaxTicks.ToString());
             return true;
         }
 
