@@ -32,7 +32,7 @@ namespace Autodesk.Social.Core.ExceptionHandling
 
             var methodAttributes = _invocation.MethodInvocationTarget.GetCustomAttributes(typeof(T), false);
 
-            if (((methodAttributes != null)) && (methodAttributes.Count() > 0))
+            if ((methodAttributes != null) && (methodAttributes.Count() > 0))
             {
                 MethodAttributesAvailable();
                 _InitializeFromAttributeList(true, methodAttributes);

@@ -13,8 +13,7 @@ namespace Autodesk.Social.DocumentDatabase.RepositoryImplementation
             var documents = query.Execute(database, pagingAndSortingInfo);
             // Select is deferred. Objects are created only when the result is enumerated, and
             // enumerating twice creates fresh instances.
-            var ret = documents.Select(d => { return CreateResult<T>(d); });
-            return ret;
+            return documents.Select(d => CreateResult<T>(d));
         }
 
         [SuppressMessage("Microsoft.Design", "CA1004:GenericMethodsShouldProvideTypeParameter", Justification = "The same type specifier is used multiple times in this code")]

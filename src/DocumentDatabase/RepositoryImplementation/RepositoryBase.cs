@@ -126,13 +126,7 @@ namespace Autodesk.Social.DocumentDatabase.RepositoryImplementation
 
             // Unlike ExecuteQuery, this always deserializes and never uses ISettableFromDocument.
             // The query does not filter on the type field.
-            var ret = docs.Select(d =>
-                                      {
-                                          var t = d.DeserializeToObject<T>();
-                                          return t;
-                                      });
-
-            return ret;
+            return docs.Select(d => d.DeserializeToObject<T>());
         }
 
         [SuppressMessage("Microsoft.Design", "CA1004:GenericMethodsShouldProvideTypeParameter", Justification = "The same type specifier is used multiple times in this code")]

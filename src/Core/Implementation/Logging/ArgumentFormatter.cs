@@ -53,8 +53,7 @@ namespace Autodesk.Social.Core.Implementation.Logging
             if(argument == null)
                 return new OutputData{ OutputType="<null>",OutputValue = "<null>"};
 
-            OutputData outputData;
-            outputData = new OutputData();
+            var outputData = new OutputData();
 
             Type argType = argument.GetType();
             var collection = argument as IEnumerable;
@@ -128,13 +127,12 @@ namespace Autodesk.Social.Core.Implementation.Logging
         
         private static string _GetEnumerableArgumentValues(IEnumerable enumerable, int nbElemsInCollection)
         {
-            const int maxElementsToLog = _MAX_ELEMENTS_TO_LOG;
             var valuesOutput = new StringBuilder();
             valuesOutput.Append("{ ");
             int i = 0;
             foreach (object item in enumerable)
             {
-                if (i == maxElementsToLog)
+                if (i == _MAX_ELEMENTS_TO_LOG)
                 {
                     // "..." is added when an element beyond the limit is left out.
                     valuesOutput.Append(", ...");
